@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class musicdelete : MonoBehaviour
+{
+    public GameObject Musika;
+    void Awake()
+    {
+        GameObject music = GameObject.FindGameObjectWithTag("Music");
+        if (music != null)
+        {
+            // Destroy is deferred, so the old and new players briefly coexist this frame.
+            Destroy(music);
+            GameObject Callback = Instantiate(Musika) as GameObject; 
+        }
+        else
+        {
+            GameObject Callback = Instantiate(Musika) as GameObject;
+        }
+    }
+}
