@@ -9,7 +9,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 [Serializable]
 public class PassageLevel
 {
-	public int LevelCur;//текущий максимально открытый уровень
+	public int LevelCur=2;//сцена текущего максимально открытого уровня
 	public int start;//первый запуск
 	/// <summary>
 	/// One slot per level: 1 means passed. The array is fixed at 30.
