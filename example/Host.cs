@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 
 public static class Host {
-	public const float Step = 0.05f;
+	const float Step = 0.05f;
 
 	public static void Start(string save) {
 		Application.Reset();

@@ -35,7 +35,7 @@ namespace UnityEngine {
 		public GameObject gameObject { get { return this; } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public bool activeInHierarchy {
+		internal bool activeInHierarchy {
 			get {
 				var p = transform.parent;
 				return activeSelf && (p != null ? p.gameObject.activeInHierarchy : Application.roots.Contains(this));
@@ -117,7 +117,8 @@ namespace UnityEngine {
 	}
 
 	public class Transform : Component {
-		public Vector3 localPosition, localScale = new Vector3(1, 1, 1);
+		internal Vector3 localPosition;
+		public Vector3 localScale = new Vector3(1, 1, 1);
 		internal List<Transform> children = new List<Transform>();
 		Transform p;
 		public Transform parent {
