@@ -20,7 +20,7 @@ public class DestoyGood : MonoBehaviour {
 			// Keeps the effect prefab's own z so it draws on its layer, while x and y follow the
 			// hit rabbit.
 			Vector3 pos=new Vector3(col.transform.position.x,col.transform.position.y,KilledGood.transform.position.z);
-			GameObject temp= (GameObject) Instantiate(KilledGood,pos, Quaternion.identity);
+			Instantiate(KilledGood,pos, Quaternion.identity);
 			Destroy (col.gameObject);
 			iPhoneUtils.Vibrate ();
 			// Reports the loss to the controller by message, so a lost good rabbit is counted the

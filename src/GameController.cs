@@ -136,7 +136,7 @@ public class GameController : MonoBehaviour {
 					 	iPhoneUtils.Vibrate ();
 						touch.transform.gameObject.SendMessage ("SpawnFX");
 						Vector3 pos=new Vector3(touch.transform.position.x,touch.transform.position.y,KilledGood.transform.position.z);
-						GameObject temp= (GameObject) Instantiate(KilledGood,pos, Quaternion.identity);
+						Instantiate(KilledGood,pos, Quaternion.identity);
 						Destroy(touch.transform.gameObject);
 						LostGood();
 					}

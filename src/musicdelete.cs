@@ -10,11 +10,11 @@ public class musicdelete : MonoBehaviour
         {
             // Destroy is deferred, so the old and new players briefly coexist this frame.
             Destroy(music);
-            GameObject Callback = Instantiate(Musika) as GameObject; 
+            Instantiate(Musika); 
         }
         else
         {
-            GameObject Callback = Instantiate(Musika) as GameObject;
+            Instantiate(Musika);
         }
     }
 }
