@@ -41,7 +41,7 @@ public class MoverGood : MonoBehaviour {
 		// holes must exist.
 		HoleTarget=needHole[Random.Range(0,needHole.Length)].gameObject;//выбор норки
 		
-		EndPoint=new Vector3(HoleTarget.transform.position.x,HoleTarget.transform.position.y,transform.position.z);;
+		EndPoint=new Vector3(HoleTarget.transform.position.x,HoleTarget.transform.position.y,transform.position.z);
 		point=Vector3.Distance(StartPoint,EndPoint);
 		DistanceX=Mathf.Abs(EndPoint.x-StartPoint.x);
 		if(transform.position.x<=EndPoint.x){
